@@ -1,0 +1,50 @@
+/*
+ * Stand-in for the Unity engine, which can't be had here. The scene is the list of objects alive.
+ * An asset bundle is the names of its assets, one a line.
+ */
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine;
+
+public class Object
+{
+    static readonly List<Object> alive = new();
+    public string name;
+
+    // Every object made is alive in the scene until Destroy takes it away.
+    public Object() { alive.Add(this); }
+
+    public static T[] FindObjectsOfType<T>() where T : Object => alive.OfType<T>().ToArray();
+    public static void Destroy(Object obj) => alive.Remove(obj);
+}
+
+public class GameObject : Object
+{
+    // Makes the component and runs its Awake, as Unity does.
+    public T AddComponent<T>() where T : MonoBehaviour, new()
+    {
+        var component = new T();
+        typeof(T).GetMethod("Awake", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(component, null);
+        return component;
+    }
+}
+
+public class MonoBehaviour : Object { }
+
+public class AssetBundle : Object
+{
+    List<string> assets;
+
+    // Null when the stream names no asset, as Unity gives for data it cannot load.
+    public static AssetBundle LoadFromStream(Stream stream)
+    {
+        var names = new StreamReader(stream).ReadToEnd().Split('\n').Select(l => l.Trim()).Where(l => l != "").ToList();
+        return names.Count == 0 ? null : new AssetBundle { assets = names };
+    }
+
+    // Null when the bundle holds no asset of that name.
+    public T LoadAsset<T>(string name) where T : Object, new() => assets.Contains(name) ? new T { name = name } : null;
+}
