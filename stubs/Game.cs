@@ -39,5 +39,5 @@ public class UnlockableSuit : MonoBehaviour
     public int suitID;
 
     // Puts that player in this suit.
-    public void SwitchSuitToThis(PlayerControllerB playerWhoTriggered = null) => playerWhoTriggered.currentSuitID = suitID;
+    public void SwitchSuitToThis(PlayerControllerB playerWhoTriggered) => playerWhoTriggered.currentSuitID = suitID;
 }
