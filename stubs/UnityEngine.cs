@@ -36,15 +36,18 @@ public class MonoBehaviour : Object { }
 
 public class AssetBundle : Object
 {
-    List<string> assets;
+    Stream stream;
 
-    // Null when the stream names no asset, as Unity gives for data it cannot load.
-    public static AssetBundle LoadFromStream(Stream stream)
-    {
-        var names = new StreamReader(stream).ReadToEnd().Split('\n').Select(l => l.Trim()).Where(l => l != "").ToList();
-        return names.Count == 0 ? null : new AssetBundle { assets = names };
-    }
+    // Null when the stream names no asset, as Unity gives for data it cannot load. As in Unity,
+    // the bundle reads from the stream for as long as it is loaded.
+    public static AssetBundle LoadFromStream(Stream stream) => Names(stream).Count == 0 ? null : new AssetBundle { stream = stream };
 
     // Null when the bundle holds no asset of that name.
-    public T LoadAsset<T>(string name) where T : Object, new() => assets.Contains(name) ? new T { name = name } : null;
+    public T LoadAsset<T>(string name) where T : Object, new() => Names(stream).Contains(name) ? new T { name = name } : null;
+
+    static List<string> Names(Stream stream)
+    {
+        stream.Position = 0;
+        return new StreamReader(stream).ReadToEnd().Split('\n').Select(l => l.Trim()).Where(l => l != "").ToList();
+    }
 }

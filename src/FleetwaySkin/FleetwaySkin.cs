@@ -26,11 +26,10 @@ public class Plugin : BaseUnityPlugin
         // Runs before the bundle load, so the suit texture is handled even if the bundle later
         // fails.
         SkinShared.SuitTexture.Ensure(Info.Location, PluginInfo.SuitName, "FleetwaySkin.suit.png", Log);
-        using (var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("FleetwaySkin.fleetwaysuit"))
-        {
-            if (stream == null) { Log.LogError("Embedded bundle FleetwaySkin.fleetwaysuit is missing"); return; }
-            Bundle = AssetBundle.LoadFromStream(stream);
-        }
+        // Not disposed: the bundle reads from the stream for as long as it is loaded.
+        var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("FleetwaySkin.fleetwaysuit");
+        if (stream == null) { Log.LogError("Embedded bundle FleetwaySkin.fleetwaysuit is missing"); return; }
+        Bundle = AssetBundle.LoadFromStream(stream);
         if (Bundle == null) { Log.LogError("Could not load the Fleetway bundle"); return; }
 
         // Anyone wearing the suit gets the Fleetway body.
