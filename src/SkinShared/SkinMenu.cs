@@ -59,7 +59,7 @@ internal static class SkinMenu
                 },
                 false, false,
                 null,
-                $"FollowEmotes, saved in the config; only on your game");
+                "FollowEmotes, saved in the config; only on your game");
         }
     }
 
@@ -91,7 +91,7 @@ internal static class SkinMenu
         if (me == null) return "not in a game";
         if (me.isPlayerDead) return "you're dead";
         var suit = Rack(suitName);
-        if (suit == null) return $"suit not on the rack (needs More Suits)";
+        if (suit == null) return "suit not on the rack (needs More Suits)";
         // Returns this when the player's current suit is already the rack suit.
         if (me.currentSuitID == suit.suitID) return "wearing it";
         return null; // available
