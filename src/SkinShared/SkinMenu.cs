@@ -6,13 +6,10 @@
  */
 using System.Linq;
 using System.Runtime.CompilerServices;
-using BepInEx;
 using BepInEx.Configuration;
-using BepInEx.Logging;
 using BepInEx.Bootstrap;
 using GameNetcodeStuff;
 using ModMenu;
-using UnityEngine;
 
 namespace SkinShared;
 
